@@ -1,0 +1,83 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Altetro.Tests
+{
+    public class SetupWindowTests
+    {
+        static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+        }
+
+        static int ImageCount(Control button)
+        {
+            return ((ImageList)typeof(MyButton).GetField("ButtonImg", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(button)).Images.Count;
+        }
+
+        [Fact]
+        public void MainOpensTheSetupWindow()
+        {
+            Form shown = null;
+            EventHandler idle = null;
+            idle = (s, e) =>
+            {
+                if (Application.OpenForms.Count == 0)
+                    return;
+                Application.Idle -= idle;
+                shown = Application.OpenForms[0];
+                try
+                {
+                    Assert.IsType<OkruzenjeSetup>(shown);
+                    Assert.Equal(Base.GetMessage("formTitle"), shown.Text);
+                    Assert.Equal(Base.GetMessage("title"), Find<Label>(shown, "lblTitle").Text);
+                    Assert.Equal(Base.GetMessage("hintIntro"), Find<Label>(shown, "label1").Text);
+                    Assert.Equal(new[] { Base.GetMessage("lblStatus"), Base.GetMessage("lblVisual"), Base.GetMessage("lblSqlCe"), Base.GetMessage("lblWinrar") },
+                        new[] { Find<Label>(shown, "lblStatus").Text, Find<Label>(shown, "lblVisual").Text, Find<Label>(shown, "lblSqlCe").Text, Find<Label>(shown, "lblWinrar").Text });
+                    Assert.Equal(Base.GetMessage("chkWinRar"), Find<CheckBox>(shown, "chkWinRar").Text);
+                    Assert.Equal(Base.GetMessage("btnInstall"), Find<ProcesBtn>(shown, "btnInstall").Text);
+                    Assert.Equal(Base.GetMessage("exit"), Find<ExitBtn>(shown, "btnExit").Text);
+                    Assert.Equal(2, ImageCount(Find<ProcesBtn>(shown, "btnInstall")));
+                    Assert.Equal(2, ImageCount(Find<ExitBtn>(shown, "btnExit")));
+                }
+                finally
+                {
+                    shown.Close();
+                }
+            };
+            Application.Idle += idle;
+
+            Assembly.Load("OkruzenjeSetup").GetType("OkruzenjeSetup.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+
+            Assert.NotNull(shown);
+        }
+
+        [Fact]
+        public void HintFollowsTheMouse()
+        {
+            using (var form = new OkruzenjeSetup())
+            {
+                form.Show();
+                var hint = Find<Label>(form, "label1");
+                string[] rows = { "lblStatus", "lblVisual", "lblSqlCe", "lblWinrar" };
+                string[] hints = { "chrome", "visual", "sqlCe", "winRar" };
+                for (int i = 0; i < rows.Length; i++)
+                {
+                    Call(Find<Label>(form, rows[i]), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 5, 5, 0));
+                    Assert.Equal(Base.GetMessage(hints[i]), hint.Text);
+                }
+                Call(form, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 5, 5, 0));
+                Assert.Equal(Base.GetMessage("hintIntro"), hint.Text);
+            }
+        }
+    }
+}
