@@ -79,5 +79,33 @@ namespace Altetro.Tests
                 Assert.Equal(Base.GetMessage("hintIntro"), hint.Text);
             }
         }
+
+        [Fact]
+        public void EscapeClosesTheWindowWithCancel()
+        {
+            var form = new OkruzenjeSetup();
+            form.Show();
+            Call(form, "ProcessDialogKey", Keys.Escape);
+            Assert.Equal(DialogResult.Cancel, form.DialogResult);
+            Assert.True(form.IsDisposed);
+        }
+
+        [Fact]
+        public void MyButtonIgnoresRightClickAndTakesSpace()
+        {
+            using (var form = new Form())
+            {
+                var button = new ProcesBtn();
+                int clicks = 0;
+                button.Click += (s, e) => clicks++;
+                form.Controls.Add(button);
+                form.Show();
+                Call(button, "OnClick", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+                Assert.Equal(0, clicks);
+                button.Focus();
+                Call(button, "OnKeyPress", new KeyPressEventArgs(' '));
+                Assert.Equal(1, clicks);
+            }
+        }
     }
 }

@@ -627,7 +627,7 @@ namespace Altetro
 
         protected override void OnClick(EventArgs e)
         {
-            if (e.ToString() == "System.EventArgs")
+            if (e is MouseEventArgs)
             {
                 if (((MouseEventArgs)e).Button == MouseButtons.Right)
                     return;
