@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -105,6 +107,32 @@ namespace Altetro.Tests
                 button.Focus();
                 Call(button, "OnKeyPress", new KeyPressEventArgs(' '));
                 Assert.Equal(1, clicks);
+            }
+        }
+
+        [Fact]
+        public void InstallRunsTheMissingInstallers()
+        {
+            string log = Environment.GetEnvironmentVariable("INSTALLER_LOG");
+            File.Delete(log);
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.GetFullPath("registry"));
+            Registry.LocalMachine.CreateSubKey(Base.GetMessage("keyNetFramework")).SetValue(Base.GetMessage("release"), Base.GetMessage("WinVersion"));
+
+            using (var form = new OkruzenjeSetup())
+            {
+                form.Show();
+                Find<ProcesBtn>(form, "btnInstall").PerformClick();
+
+                string ran = File.ReadAllText(log);
+                Assert.Contains(Base.GetMessage("chromeStandaloneEnterpriseInstaller") + " " + Base.GetMessage("silentCommand"), ran);
+                Assert.Contains(Base.GetMessage("fileSqlCe64") + " " + Base.GetMessage("silentCommand"), ran);
+                Assert.DoesNotContain(Base.GetMessage("fileNetFramework"), ran);
+                Assert.DoesNotContain(Base.GetMessage("fileWinrar64"), ran);
+                Assert.Equal(Base.GetMessage("nepotrebno"), Find<Label>(form, "lblVisual").Text);
+                Assert.Equal(Base.GetMessage("done"), Find<Label>(form, "lblSqlCe").Text);
+                Assert.True(Find<Label>(form, "lbChrome").Visible && Find<Label>(form, "lbVisual").Visible && Find<Label>(form, "lbSqlCe").Visible);
+                Assert.False(Find<Label>(form, "lbWinrar").Visible);
+                Assert.False(Directory.Exists(Base.GetMessage("targetFolder")));
             }
         }
     }

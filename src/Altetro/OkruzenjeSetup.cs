@@ -136,7 +136,7 @@ namespace Altetro
 
         private bool InstallSql()
         {
-            string file = Base.GetMessage("fileSqlCe64");
+            string file = Base.GetMessage("fileSqlCeDirectory");
             try
             {
                 if (FileVersionInfo.GetVersionInfo(file).FileVersion == Base.GetMessage("sqlVersion"))
