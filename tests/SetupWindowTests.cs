@@ -133,6 +133,18 @@ namespace Altetro.Tests
                 Assert.True(Find<Label>(form, "lbChrome").Visible && Find<Label>(form, "lbVisual").Visible && Find<Label>(form, "lbSqlCe").Visible);
                 Assert.False(Find<Label>(form, "lbWinrar").Visible);
                 Assert.False(Directory.Exists(Base.GetMessage("targetFolder")));
+
+                string sqlCe = Base.GetMessage("fileSqlCeDirectory");
+                var dll = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("sqlce"), System.Reflection.Emit.AssemblyBuilderAccess.Save, Directory.CreateDirectory(Path.GetDirectoryName(sqlCe)).FullName);
+                dll.SetCustomAttribute(new System.Reflection.Emit.CustomAttributeBuilder(typeof(AssemblyFileVersionAttribute).GetConstructor(new[] { typeof(string) }), new object[] { Base.GetMessage("sqlVersion") }));
+                dll.DefineVersionInfoResource();
+                dll.Save(Path.GetFileName(sqlCe));
+                File.Delete(log);
+                Find<ProcesBtn>(form, "btnInstall").PerformClick();
+
+                Assert.DoesNotContain(Base.GetMessage("fileSqlCe64"), File.ReadAllText(log));
+                Assert.Equal(Base.GetMessage("nepotrebno"), Find<Label>(form, "lblSqlCe").Text);
+                File.Delete(sqlCe);
             }
         }
     }

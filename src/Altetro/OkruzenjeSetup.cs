@@ -78,6 +78,7 @@ namespace Altetro
 
             RegistryKey WOW6432 = Registry.LocalMachine.OpenSubKey(keybackOvlash);
             object b = WOW6432 != null ? WOW6432.GetValue(Base.GetMessage("chrome")) : null;
+            WOW6432?.Close();
 
             if (WOW6432 != null && b != null && Convert.ToInt32(b) >= 461808)
             {
@@ -94,7 +95,10 @@ namespace Altetro
             Refresh();
 
             string ChromeInstaller = targetFolder + file;
-            Process.Start(ChromeInstaller, Base.GetMessage("silentCommand")).WaitForExit();
+            using (Process setup = Process.Start(ChromeInstaller, Base.GetMessage("silentCommand")))
+            {
+                setup.WaitForExit();
+            }
             File.Delete(ChromeInstaller);
 
             lblStatus.Text = Base.GetMessage("done");
@@ -111,6 +115,7 @@ namespace Altetro
             if (NetFx != null)
             {
                 WinVersin = NetFx.GetValue(Base.GetMessage("release"))?.ToString();
+                NetFx.Close();
             }
 
             if (NetFx != null && WinVersin != null && WinVersin == Base.GetMessage("WinVersion"))
@@ -127,7 +132,10 @@ namespace Altetro
             lblVisual.Text = Base.GetMessage("install");
 
             string NetInstaller = targetFolder + file;
-            Process.Start(NetInstaller, Base.GetMessage("silentNetFramework")).WaitForExit();
+            using (Process setup = Process.Start(NetInstaller, Base.GetMessage("silentNetFramework")))
+            {
+                setup.WaitForExit();
+            }
             File.Delete(NetInstaller);
             lblVisual.Text = Base.GetMessage("done");
             Refresh();
@@ -158,7 +166,10 @@ namespace Altetro
             lblSqlCe.Text = Base.GetMessage("install");
 
             string NetInstaller = targetFolder + installer;
-            Process.Start(NetInstaller, Base.GetMessage("silentCommand")).WaitForExit();
+            using (Process setup = Process.Start(NetInstaller, Base.GetMessage("silentCommand")))
+            {
+                setup.WaitForExit();
+            }
             File.Delete(NetInstaller);
             lblSqlCe.Text = Base.GetMessage("done");
 
@@ -190,7 +201,10 @@ namespace Altetro
             lblWinrar.Text = Base.GetMessage("install");
 
             string RarInstaller = targetFolder + Installer;
-            Process.Start(RarInstaller, Base.GetMessage("silentCommand")).WaitForExit();
+            using (Process setup = Process.Start(RarInstaller, Base.GetMessage("silentCommand")))
+            {
+                setup.WaitForExit();
+            }
             File.Delete(RarInstaller);
             lblWinrar.Text = Base.GetMessage("done");
 
@@ -202,8 +216,10 @@ namespace Altetro
             string uri = Base.GetMessage("downloadOkru") + fileName;
             string fullPath = targetFolder + fileName;
 
-            WebClient webClient = new WebClient();
-            webClient.DownloadFile(uri, fullPath);
+            using (WebClient webClient = new WebClient())
+            {
+                webClient.DownloadFile(uri, fullPath);
+            }
         }
 
         private void SetComponentMessages()
@@ -547,6 +563,7 @@ namespace Altetro
         protected override void OnPaint(PaintEventArgs e)
         {
             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
+            Rrect.Path.Dispose();
             Rrect = new RoundedRectangleF(Width, Height, csEcki, 0, 0);
 
             e.Graphics.FillRectangle(Brushes.Transparent, ClientRectangle);
@@ -574,10 +591,12 @@ namespace Altetro
                         e.Graphics.FillPath(lgb, Rrect.Path);
                     }
 
-                    Pen p = new Pen(colorDark);
-                    e.Graphics.DrawArc(p, new Rectangle(1, 0, Width * 2, Height), 180, 60);
-                    e.Graphics.DrawArc(p, new Rectangle(1, -1, Width * 2, Height - 6), 180, 25);
-                    e.Graphics.DrawArc(p, new Rectangle(1, -2, Width * 2, Height - 12), 180, 25);
+                    using (Pen p = new Pen(colorDark))
+                    {
+                        e.Graphics.DrawArc(p, new Rectangle(1, 0, Width * 2, Height), 180, 60);
+                        e.Graphics.DrawArc(p, new Rectangle(1, -1, Width * 2, Height - 6), 180, 25);
+                        e.Graphics.DrawArc(p, new Rectangle(1, -2, Width * 2, Height - 12), 180, 25);
+                    }
                 }
 
                 if (IfBorder)
@@ -597,7 +616,10 @@ namespace Altetro
                 using (var lgb = new System.Drawing.Drawing2D.LinearGradientBrush(rect, colorisht, Color.White, 90F))
                 {
                     e.Graphics.FillPath(lgb, Rrect.Path);
-                    e.Graphics.DrawPath(new Pen(colorDark, borderSize), Rrect.Path);
+                    using (var p = new Pen(colorDark, borderSize))
+                    {
+                        e.Graphics.DrawPath(p, Rrect.Path);
+                    }
                 }
             }
 
