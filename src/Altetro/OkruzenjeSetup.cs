@@ -54,7 +54,7 @@ namespace Altetro
             return appSetup.ShowDialog();
         }
 
-        private void Fimil(object sender, EventArgs e)
+        private void btnInstall_Click(object sender, EventArgs e)
         {
             if (!Directory.Exists(targetFolder))
             {
@@ -359,7 +359,7 @@ namespace Altetro
             btnInstall.Size = new Size(100, 25);
             btnInstall.TabIndex = 10;
             btnInstall.Text = Base.GetMessage("btnInstall");
-            btnInstall.Click += new EventHandler(Fimil);
+            btnInstall.Click += new EventHandler(btnInstall_Click);
 
             btnExit.BackColor = Color.Transparent;
             btnExit.ButtonColor = 0;
