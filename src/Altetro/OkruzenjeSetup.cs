@@ -74,13 +74,13 @@ namespace Altetro
 
         private bool InstallChrome()
         {
-            string keybackOvlash = Base.GetMessage("keyChrome");
+            string path = Base.GetMessage("keyChrome");
 
-            RegistryKey WOW6432 = Registry.LocalMachine.OpenSubKey(keybackOvlash);
-            object b = WOW6432 != null ? WOW6432.GetValue(Base.GetMessage("chrome")) : null;
+            RegistryKey WOW6432 = Registry.LocalMachine.OpenSubKey(path);
+            object value = WOW6432 != null ? WOW6432.GetValue(Base.GetMessage("chrome")) : null;
             WOW6432?.Close();
 
-            if (WOW6432 != null && b != null && Convert.ToInt32(b) >= 461808)
+            if (WOW6432 != null && value != null && Convert.ToInt32(value) >= 461808)
             {
                 lblStatus.Text = Base.GetMessage("installed");
                 return true;
@@ -111,14 +111,14 @@ namespace Altetro
             string path = Base.GetMessage("keyNetFramework");
             RegistryKey NetFx = Registry.LocalMachine.OpenSubKey(path);
 
-            string WinVersin = null;
+            string release = null;
             if (NetFx != null)
             {
-                WinVersin = NetFx.GetValue(Base.GetMessage("release"))?.ToString();
+                release = NetFx.GetValue(Base.GetMessage("release"))?.ToString();
                 NetFx.Close();
             }
 
-            if (NetFx != null && WinVersin != null && WinVersin == Base.GetMessage("WinVersion"))
+            if (NetFx != null && release != null && release == Base.GetMessage("WinVersion"))
             {
                 lblVisual.Text = Base.GetMessage("nepotrebno");
                 return true;
@@ -165,12 +165,12 @@ namespace Altetro
             Download(installer);
             lblSqlCe.Text = Base.GetMessage("install");
 
-            string NetInstaller = targetFolder + installer;
-            using (Process setup = Process.Start(NetInstaller, Base.GetMessage("silentCommand")))
+            string SqlInstaller = targetFolder + installer;
+            using (Process setup = Process.Start(SqlInstaller, Base.GetMessage("silentCommand")))
             {
                 setup.WaitForExit();
             }
-            File.Delete(NetInstaller);
+            File.Delete(SqlInstaller);
             lblSqlCe.Text = Base.GetMessage("done");
 
             return true;
@@ -193,14 +193,14 @@ namespace Altetro
                 //do nothing
             }
 
-            string Installer = Base.GetMessage("fileWinrar64");
+            string installer = Base.GetMessage("fileWinrar64");
 
             label1.Text = winRar;
             lblWinrar.Text = Base.GetMessage("info1") + targetFolder + Base.GetMessage("info2");
-            Download(Installer);
+            Download(installer);
             lblWinrar.Text = Base.GetMessage("install");
 
-            string RarInstaller = targetFolder + Installer;
+            string RarInstaller = targetFolder + installer;
             using (Process setup = Process.Start(RarInstaller, Base.GetMessage("silentCommand")))
             {
                 setup.WaitForExit();
@@ -494,10 +494,10 @@ namespace Altetro
         protected int ImageIndex;
         private Rectangle rect;
 
-        private int csEcki = 7;
+        private int cornerRadius = 7;
 
         private int whichColor;
-        private int csEtiketu;
+        private int buttonSize;
 
         private bool isDefault = true;
         private bool IfBorder = true;
@@ -513,7 +513,7 @@ namespace Altetro
             colorL1 = Color.FromArgb(100, 200, 255);
             colorL2 = Color.FromArgb(220, 250, 255);
             colorD2 = Color.FromArgb(160, 225, 255);
-            Rrect = new RoundedRectangleF(Width, Height, csEcki, 0, 0);
+            Rrect = new RoundedRectangleF(Width, Height, cornerRadius, 0, 0);
             SetStyle(ControlStyles.UserPaint | ControlStyles.ResizeRedraw | ControlStyles.SupportsTransparentBackColor | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
 
             BackColor = Color.Transparent;
@@ -540,13 +540,13 @@ namespace Altetro
 
         public int ButtonSize
         {
-            get { return csEtiketu; }
+            get { return buttonSize; }
             set
             {
-                csEtiketu = value;
-                if (csEtiketu == 1)
+                buttonSize = value;
+                if (buttonSize == 1)
                 {
-                    csEcki = 6;
+                    cornerRadius = 6;
                     Size = new Size(100, 25);
                     rect = new Rectangle(4, 4, 18, 18);
                 }
@@ -564,7 +564,7 @@ namespace Altetro
         {
             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
             Rrect.Path.Dispose();
-            Rrect = new RoundedRectangleF(Width, Height, csEcki, 0, 0);
+            Rrect = new RoundedRectangleF(Width, Height, cornerRadius, 0, 0);
 
             e.Graphics.FillRectangle(Brushes.Transparent, ClientRectangle);
             Rectangle rect = new Rectangle(0, 0, Width, Height);
@@ -603,7 +603,7 @@ namespace Altetro
                 {
                     using (var p = new Pen(colorDark, borderSize))
                     {
-                        using (var path = new RoundedRectangleF(Width, Height, csEcki, 0, 0).Path)
+                        using (var path = new RoundedRectangleF(Width, Height, cornerRadius, 0, 0).Path)
                         {
                             e.Graphics.DrawPath(p, path);
                         }
@@ -612,8 +612,8 @@ namespace Altetro
             }
             else
             {
-                Color colorisht = Color.FromArgb(210, 210, 210);
-                using (var lgb = new System.Drawing.Drawing2D.LinearGradientBrush(rect, colorisht, Color.White, 90F))
+                Color colorDisabled = Color.FromArgb(210, 210, 210);
+                using (var lgb = new System.Drawing.Drawing2D.LinearGradientBrush(rect, colorDisabled, Color.White, 90F))
                 {
                     e.Graphics.FillPath(lgb, Rrect.Path);
                     using (var p = new Pen(colorDark, borderSize))
