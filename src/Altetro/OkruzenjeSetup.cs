@@ -50,8 +50,7 @@ namespace Altetro
         [STAThread]
         public static DialogResult Run()
         {
-            var appSetup = new OkruzenjeSetup();
-            return appSetup.ShowDialog();
+            return new OkruzenjeSetup().ShowDialog();
         }
 
         private void btnInstall_Click(object sender, EventArgs e)
@@ -508,7 +507,7 @@ namespace Altetro
             ButtonImg = new ImageList() { ImageSize = new Size(18, 18) };
             Size = new Size(120, 30);
             rect = new Rectangle(6, 6, 18, 18);
-            Font = new Font(Base.GetMessage("fontName"), 12, FontStyle.Regular, GraphicsUnit.Point, ((byte)(238)));
+            Font = new Font(Base.GetMessage("fontName"), 12, FontStyle.Regular, GraphicsUnit.Point, 238);
             colorDark = Color.FromArgb(107, 189, 189);
             colorL1 = Color.FromArgb(100, 200, 255);
             colorL2 = Color.FromArgb(220, 250, 255);
@@ -750,7 +749,7 @@ namespace Altetro
             get { return dialog; }
             set
             {
-                if (Enum.IsDefined(typeof(DialogResult), (int)value))
+                if (Enum.IsDefined(typeof(DialogResult), value))
                     dialog = value;
             }
         }
@@ -824,11 +823,10 @@ namespace Altetro
 
         public static Image GetImageFromResx(string imgName)
         {
-            Assembly a = Assembly.GetExecutingAssembly();
-            ResourceManager rm = new ResourceManager(Base.GetMessage("ImageResourceName"), a);
+            ResourceManager rm = new ResourceManager(Base.GetMessage("ImageResourceName"), Assembly.GetExecutingAssembly());
             try
             {
-                return (Image)(rm.GetObject(imgName));
+                return (Image)rm.GetObject(imgName);
             }
             catch
             {
